@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine, the host of the scripts in src/, which cannot run here. It holds
 // only the UnityEngine types and members that src/ and the start call, plus PlayerLoop, which runs
 // frames as the engine would. There is no renderer: the Debug log is what a run shows.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -86,7 +87,7 @@ namespace UnityEngine
         internal static readonly List<Invoke> invokes = new List<Invoke>();
         internal static double now;
 
-        // Clears the scene, its pending calls and the game time, as loading a new scene would.
+        // As loading a new scene would.
         public static void NewScene()
         {
             GameObject.scene.Clear();
@@ -166,8 +167,8 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => System.Console.WriteLine(message);
-        public static void LogError(object message) => System.Console.Error.WriteLine(message);
+        public static void Log(object message) => Console.WriteLine(message);
+        public static void LogError(object message) => Console.Error.WriteLine(message);
     }
 
     public static class Random
@@ -179,8 +180,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float Rad2Deg = (float)(180 / System.Math.PI);
-        public static float Atan2(float y, float x) => (float)System.Math.Atan2(y, x);
+        public const float Rad2Deg = (float)(180 / Math.PI);
+        public static float Atan2(float y, float x) => MathF.Atan2(y, x);
     }
 
     public struct Vector2
@@ -189,14 +190,7 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero => new Vector2(0, 0);
 
-        public Vector2 normalized
-        {
-            get
-            {
-                float length = (float)System.Math.Sqrt(x * x + y * y);
-                return length > 1e-5f ? new Vector2(x / length, y / length) : zero;
-            }
-        }
+        public Vector2 normalized => MathF.Sqrt(x * x + y * y) is var length && length > 1e-5f ? new Vector2(x / length, y / length) : zero;
 
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
@@ -219,17 +213,10 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 euler)
         {
-            double h = System.Math.PI / 360;
-            double cx = System.Math.Cos(euler.x * h), sx = System.Math.Sin(euler.x * h);
-            double cy = System.Math.Cos(euler.y * h), sy = System.Math.Sin(euler.y * h);
-            double cz = System.Math.Cos(euler.z * h), sz = System.Math.Sin(euler.z * h);
-            return new Quaternion
-            {
-                x = (float)(cy * sx * cz + sy * cx * sz),
-                y = (float)(sy * cx * cz - cy * sx * sz),
-                z = (float)(cy * cx * sz - sy * sx * cz),
-                w = (float)(cy * cx * cz + sy * sx * sz),
-            };
+            double h = Math.PI / 360, cx = Math.Cos(euler.x * h), sx = Math.Sin(euler.x * h);
+            double cy = Math.Cos(euler.y * h), sy = Math.Sin(euler.y * h), cz = Math.Cos(euler.z * h), sz = Math.Sin(euler.z * h);
+            return new Quaternion { x = (float)(cy * sx * cz + sy * cx * sz), y = (float)(sy * cx * cz - cy * sx * sz),
+                z = (float)(cy * cx * sz - sy * sx * cz), w = (float)(cy * cx * cz + sy * sx * sz) };
         }
     }
 }
