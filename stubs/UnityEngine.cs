@@ -115,7 +115,7 @@ namespace UnityEngine
             now += deltaTime;
         }
 
-        static List<Component> Running() =>
+        internal static List<Component> Running() =>
             GameObject.scene.Where(o => o.activeSelf).SelectMany(o => o.components).ToList();
     }
 
@@ -135,8 +135,7 @@ namespace UnityEngine
     {
         const float orthographicSize = 5f;
 
-        public static Camera main =>
-            GameObject.scene.Where(o => o.activeSelf).Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+        public static Camera main => PlayerLoop.Running().OfType<Camera>().FirstOrDefault();
 
         float Height => 2 * orthographicSize;
         float Width => Height * Screen.width / Screen.height;
