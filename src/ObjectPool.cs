@@ -43,6 +43,7 @@ public class ObjectPool : MonoBehaviour
         {
             // Fresh instances are not queued here; they join the queue only once returned.
             GameObject obj = Instantiate(prefab);
+            obj.SetActive(false);
             var movement = obj.GetComponent<RatMovement>();
             if (movement != null)
             {

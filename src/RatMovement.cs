@@ -4,7 +4,7 @@ public class RatMovement : MonoBehaviour
 {
     public float speed = 5f;
     private Vector2 direction;
-    public float screenEdgeBuffer = 1f; // Buffer to ensure rat is off-screen
+    public float screenEdgeBuffer = 1f; // Buffer, in world units, to ensure rat is off-screen
     private ObjectPool pool;
     private bool initialized = false;
 
@@ -59,10 +59,10 @@ public class RatMovement : MonoBehaviour
         Debug.Log($"Rat position: {transform.position}"); // Debug message
 
         // Check if the rat is off-screen
-        Vector3 screenPoint = Camera.main.WorldToViewportPoint(transform.position);
-        // Viewport coordinates run from 0 to 1 across the view. With a buffer of 1, the rat is
-        // recycled outside -1..2.
-        if (screenPoint.x < -screenEdgeBuffer || screenPoint.x > 1 + screenEdgeBuffer || screenPoint.y < -screenEdgeBuffer || screenPoint.y > 1 + screenEdgeBuffer)
+        Vector3 screenPoint = Camera.main.WorldToScreenPoint(transform.position);
+        // The buffer in pixels, as at spawn.
+        float buffer = screenEdgeBuffer * Screen.height / (2 * Camera.main.orthographicSize);
+        if (screenPoint.x < -buffer || screenPoint.x > Screen.width + buffer || screenPoint.y < -buffer || screenPoint.y > Screen.height + buffer)
         {
             // Recycling runs every frame until then, because the return deactivates the rat and
             // stops Update.
@@ -82,22 +82,23 @@ public class RatMovement : MonoBehaviour
 
         Vector2 spawnPosition = Vector2.zero;
         int edge = Random.Range(0, 4);
+        // Positions here are in screen pixels, and the buffer is in world units: the camera shows
+        // Screen.height pixels over 2 * orthographicSize units.
+        float buffer = screenEdgeBuffer * Screen.height / (2 * cam.orthographicSize);
 
         switch (edge)
         {
             case 0: // Top
-                // Positions here are in screen pixels, so the buffer adds pixels. For example, a
-                // screen height of 1080 gives y = 1081.
-                spawnPosition = new Vector2(Random.Range(0f, (float)Screen.width), Screen.height + screenEdgeBuffer);
+                spawnPosition = new Vector2(Random.Range(0f, (float)Screen.width), Screen.height + buffer);
                 break;
             case 1: // Bottom
-                spawnPosition = new Vector2(Random.Range(0f, (float)Screen.width), -screenEdgeBuffer);
+                spawnPosition = new Vector2(Random.Range(0f, (float)Screen.width), -buffer);
                 break;
             case 2: // Left
-                spawnPosition = new Vector2(-screenEdgeBuffer, Random.Range(0f, (float)Screen.height));
+                spawnPosition = new Vector2(-buffer, Random.Range(0f, (float)Screen.height));
                 break;
             case 3: // Right
-                spawnPosition = new Vector2(Screen.width + screenEdgeBuffer, Random.Range(0f, (float)Screen.height));
+                spawnPosition = new Vector2(Screen.width + buffer, Random.Range(0f, (float)Screen.height));
                 break;
         }
 

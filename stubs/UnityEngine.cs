@@ -133,7 +133,7 @@ namespace UnityEngine
     // An orthographic camera placed by its transform, with Unity's default size of 5.
     public class Camera : Component
     {
-        const float orthographicSize = 5f;
+        public float orthographicSize = 5f;
 
         public static Camera main => PlayerLoop.Running().OfType<Camera>().FirstOrDefault();
 
@@ -146,10 +146,10 @@ namespace UnityEngine
             return new Vector3(at.x + (point.x / Screen.width - 0.5f) * Width, at.y + (point.y / Screen.height - 0.5f) * Height, at.z + point.z);
         }
 
-        public Vector3 WorldToViewportPoint(Vector3 point)
+        public Vector3 WorldToScreenPoint(Vector3 point)
         {
             var at = transform.position;
-            return new Vector3((point.x - at.x) / Width + 0.5f, (point.y - at.y) / Height + 0.5f, point.z - at.z);
+            return new Vector3(((point.x - at.x) / Width + 0.5f) * Screen.width, ((point.y - at.y) / Height + 0.5f) * Screen.height, point.z - at.z);
         }
     }
 

@@ -37,6 +37,7 @@ public class RatTests
         Assert.False(rat.activeSelf);
         Assert.Same(rat, pool.GetObject());
 
+        pool.prefab.SetActive(true);
         var fresh = pool.GetObject();
         Assert.False(fresh.activeSelf);
         fresh.SetActive(true);
@@ -67,23 +68,20 @@ public class RatTests
         PlayerLoop.Frame(Step);
         var rat = pool.GetObject();
         var movement = rat.GetComponent<RatMovement>();
-        var camera = Camera.main;
-        Vector2 start = rat.transform.position;
-        var viewport = camera.WorldToViewportPoint(start);
-        Assert.True(viewport.x < 0 || viewport.x > 1 || viewport.y < 0 || viewport.y > 1);
+        float height = Camera.main.orthographicSize, width = height * Screen.width / Screen.height, buffer = movement.screenEdgeBuffer;
+        Vector2 start = rat.transform.position; // the camera stands at the origin
+        Assert.Equal(buffer, Math.Max(Math.Abs(start.x) - width, Math.Abs(start.y) - height), 3);
 
         PlayerLoop.Frame(Step);
-        Vector2 toCentre = (Vector2.zero - start).normalized; // the camera stands at the origin
+        Vector2 toCentre = (Vector2.zero - start).normalized;
         Vector2 moved = (Vector2)rat.transform.position - start;
         Assert.Equal(toCentre.x * movement.speed * Step, moved.x, 4);
         Assert.Equal(toCentre.y * movement.speed * Step, moved.y, 4);
 
-        float buffer = movement.screenEdgeBuffer;
         for (int frame = 0; frame < 300; frame++)
         {
-            viewport = camera.WorldToViewportPoint(rat.transform.position);
-            bool onScreen = viewport.x >= -buffer && viewport.x <= 1 + buffer && viewport.y >= -buffer && viewport.y <= 1 + buffer;
-            Assert.Equal(onScreen, rat.activeSelf);
+            Vector2 at = rat.transform.position;
+            Assert.Equal(Math.Abs(at.x) <= width + buffer && Math.Abs(at.y) <= height + buffer, rat.activeSelf);
             PlayerLoop.Frame(Step);
         }
         Assert.False(rat.activeSelf);
