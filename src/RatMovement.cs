@@ -89,16 +89,16 @@ public class RatMovement : MonoBehaviour
         switch (edge)
         {
             case 0: // Top
-                spawnPosition = new Vector2(Random.Range(0f, (float)Screen.width), Screen.height + buffer);
+                spawnPosition = new Vector2(Random.Range(0f, Screen.width), Screen.height + buffer);
                 break;
             case 1: // Bottom
-                spawnPosition = new Vector2(Random.Range(0f, (float)Screen.width), -buffer);
+                spawnPosition = new Vector2(Random.Range(0f, Screen.width), -buffer);
                 break;
             case 2: // Left
-                spawnPosition = new Vector2(-buffer, Random.Range(0f, (float)Screen.height));
+                spawnPosition = new Vector2(-buffer, Random.Range(0f, Screen.height));
                 break;
             case 3: // Right
-                spawnPosition = new Vector2(Screen.width + buffer, Random.Range(0f, (float)Screen.height));
+                spawnPosition = new Vector2(Screen.width + buffer, Random.Range(0f, Screen.height));
                 break;
         }
 
