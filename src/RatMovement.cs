@@ -23,8 +23,7 @@ public class RatMovement : MonoBehaviour
             }
 
             // Spawn at a random position off-screen
-            Vector2 spawnPosition = GetRandomScreenEdgePosition();
-            transform.position = spawnPosition;
+            transform.position = GetRandomScreenEdgePosition();
             Debug.Log($"Rat spawned at {transform.position}"); // Debug message
 
             // Set the direction to towards the center of the screen
